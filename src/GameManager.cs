@@ -104,10 +104,12 @@ public class GameManager : MonoBehaviour {
 
     public void showConformationwindow()
     {
+        conformationPanel.SetActive(true);
     }
 
     public void hideConformationWindow()
     {
+        conformationPanel.SetActive(false);
     }
 
     public void OnOkButtonClicked()
@@ -155,10 +157,12 @@ public class GameManager : MonoBehaviour {
         mainScreen.SetActive(true);
         levelSelectionScene.SetActive(false);
         instructionScene.SetActive(false);
-        // Relies on onPlayButtonClicked having set these fields; going home from instructions
-        // first leaves them null.
-        toCancelInstantiationgRandomBombs.Start();
-        toCancelInstantiationgRandomBombs1.Start();
+        // Only onPlayButtonClicked sets and cancels these; going home from instructions finds them null.
+        if (toCancelInstantiationgRandomBombs != null)
+        {
+            toCancelInstantiationgRandomBombs.Start();
+            toCancelInstantiationgRandomBombs1.Start();
+        }
 
     }
 
