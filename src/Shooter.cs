@@ -149,12 +149,12 @@ void checkForLevelComplete(){
 
 
 
-		// A positive distance is divided by 7 and never reaches the later branches.
+		// A positive distance is divided by 7, then the fill is capped at 1.
 		if(distance > 0f)
 			distance/=7;
 		else if(distance < 0f)
 			distance=0f;
-		else if(distance > 1f)
+		if(distance > 1f)
 			distance = 1f;
 
 		pbSprite.ClipRect = new Rect(0,0,1,distance);

@@ -125,6 +125,8 @@ public class SoundManager : MonoBehaviour {
 		if (isSoundOn) {
 			fail.Play();
 		}
+		isRestart = false;
+		StartCoroutine ("WaitForPlayMainMenuSound");
 	}
 	
 	public void playButtonClickedSound() {
