@@ -68,12 +68,10 @@ public class RateMe : MonoBehaviour
 
         if (Starval <= 2)
         {
-            // Escaping the already stored subject again on a later tap would double-encode it.
-            subject = WWW.EscapeURL(subject);
             // Reset before escaping so repeated taps never encode the body twice.
             body = "Please share your valuable feedback and suggestions so that we can improve the game.";
             body = WWW.EscapeURL(body);
-            Application.OpenURL("mailto:" + email + "?subject=" + subject + "&body=" + body);
+            Application.OpenURL("mailto:" + email + "?subject=" + WWW.EscapeURL(subject) + "&body=" + body);
         }
         else
         {
