@@ -244,7 +244,7 @@ public static class Scene
 	public static string State()
 	{
 		var screens = Enumerable.Range(0, manager.transform.childCount).Select(i => manager.transform.GetChild(i).gameObject).Where(s => s.activeSelf);
-		var shown = texts.Where(t => t.gameObject.activeInHierarchy).Select(t => t.name + "=" + t.text);
-		return "screens: " + string.Join(" ", screens.Select(s => s.name)) + "\n" + string.Join(" ", shown);
+		var shown = string.Join(" ", texts.Where(t => t.gameObject.activeInHierarchy).Select(t => t.name + "=" + t.text));
+		return "screens: " + string.Join(" ", screens.Select(s => s.name)) + (shown == "" ? "" : "\n" + shown);
 	}
 }
