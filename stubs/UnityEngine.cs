@@ -159,7 +159,7 @@ namespace UnityEngine
 
 		public static void Destroy(Object obj)
 		{
-			var go = obj is Component c ? c.gameObject : obj as GameObject;
+			var go = obj as GameObject;
 			if (go) Engine.toDestroy.Add(go);
 		}
 
@@ -337,7 +337,8 @@ namespace UnityEngine
 			bool active = gameObject.activeInHierarchy;
 			if (active && !awoken) { awoken = true; Engine.Call(this, "Awake"); }
 			if (!active && this is MonoBehaviour m) m.StopAllCoroutines();
-			bool should = active && isEnabled && gameObject.activeInHierarchy;
+			// Awake may have deactivated the object.
+			bool should = isEnabled && gameObject.activeInHierarchy;
 			if (should == live) return;
 			live = should;
 			Engine.Call(this, should ? "OnEnable" : "OnDisable");
@@ -473,7 +474,6 @@ namespace UnityEngine
 		public static Vector2 operator *(Vector2 a, float d) { return new Vector2(a.x * d, a.y * d); }
 		public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0); }
 		public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
-		public override string ToString() { return "(" + x + ", " + y + ")"; }
 	}
 
 	public struct Vector3
@@ -490,7 +490,6 @@ namespace UnityEngine
 		public static bool operator !=(Vector3 a, Vector3 b) { return !(a == b); }
 		public override bool Equals(object o) { return o is Vector3 v && this == v; }
 		public override int GetHashCode() { return x.GetHashCode() ^ y.GetHashCode() ^ z.GetHashCode(); }
-		public override string ToString() { return "(" + x + ", " + y + ", " + z + ")"; }
 	}
 
 	/// <summary>Holds Euler angles in degrees, which is all that the scripts need of a rotation.</summary>
@@ -645,7 +644,6 @@ namespace UnityEngine
 	public class Collision2D
 	{
 		public Transform transform;
-		public GameObject gameObject { get { return transform.gameObject; } }
 	}
 
 	public struct RaycastHit2D
@@ -739,7 +737,7 @@ namespace UnityEngine
 		public void SetBool(string parameter, bool value)
 		{
 			if (value && !GetBool(parameter) && parameter == eventParameter)
-				Engine.timers.Add(new Timer { owner = gameObject, due = Engine.time + eventDelay, name = eventMethod, action = () => gameObject.SendMessage(eventMethod) });
+				Engine.timers.Add(new Timer { owner = gameObject, due = Engine.time + eventDelay, action = () => gameObject.SendMessage(eventMethod) });
 			bools[parameter] = value;
 		}
 	}
