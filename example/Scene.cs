@@ -218,9 +218,9 @@ public static class Scene
 		switch (words.Length == 2 || words.Length == 3 ? words[0] : "")
 		{
 			case "click":
-				var button = GameObject.Find(words[1]);
-				if (button == null || button.GetComponent<tk2dUIItem>() == null) Console.WriteLine("no button: " + words[1]);
-				else button.GetComponent<tk2dUIItem>().Click();
+				var button = GameObject.Find(words[1])?.GetComponent<tk2dUIItem>();
+				if (button == null) Console.WriteLine("no button: " + words[1]);
+				else button.Click();
 				Engine.Frame();
 				break;
 			case "tap":

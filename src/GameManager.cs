@@ -157,7 +157,6 @@ public class GameManager : MonoBehaviour {
         mainScreen.SetActive(true);
         levelSelectionScene.SetActive(false);
         instructionScene.SetActive(false);
-        // Only onPlayButtonClicked sets and cancels these; going home from instructions finds them null.
         if (toCancelInstantiationgRandomBombs != null)
         {
             toCancelInstantiationgRandomBombs.Start();
