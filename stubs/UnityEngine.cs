@@ -57,7 +57,7 @@ namespace UnityEngine
 			{
 				if (!timers.Contains(t)) continue;
 				if (t.repeat > 0) t.due += t.repeat; else timers.Remove(t);
-				if (t.owner) t.action();
+				t.action();
 			}
 			foreach (var r in routines.Where(r => r.dueFrame <= frameCount && r.due <= time + 1e-6).ToList())
 				if (!r.stopped) Step(r);
@@ -187,8 +187,7 @@ namespace UnityEngine
 				foreach (var f in pair.Key.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
 					f.SetValue(pair.Value, Remap(f.GetValue(pair.Key), map));
 			}
-			foreach (var t in copy.transform.Tree().ToList())
-				foreach (var b in t.gameObject.components.OfType<Behaviour>().ToList()) b.Refresh();
+			copy.transform.RefreshTree();
 			return copy;
 		}
 
@@ -374,14 +373,15 @@ namespace UnityEngine
 			return new Coroutine();
 		}
 
+		/// <summary>Stops this behaviour's coroutines of that name; all of them when it is null.</summary>
 		public void StopCoroutine(string method)
 		{
-			foreach (var r in Engine.routines.Where(r => r.owner == this && r.name == method).ToList()) { r.stopped = true; Engine.routines.Remove(r); }
+			foreach (var r in Engine.routines.Where(r => r.owner == this && (method == null || r.name == method)).ToList()) { r.stopped = true; Engine.routines.Remove(r); }
 		}
 
 		public void StopAllCoroutines()
 		{
-			foreach (var r in Engine.routines.Where(r => r.owner == this).ToList()) { r.stopped = true; Engine.routines.Remove(r); }
+			StopCoroutine(null);
 		}
 	}
 
@@ -439,7 +439,7 @@ namespace UnityEngine
 			localRotation = Quaternion.Euler(-(float)Math.Atan2(d.y, Math.Sqrt(d.x * d.x + d.z * d.z)) * rad, (float)Math.Atan2(d.x, d.z) * rad, 0);
 		}
 
-		/// <summary>This transform and those below it; only the active ones when asked.</summary>
+		/// <summary>This transform and the active ones below it; all of them when asked.</summary>
 		internal IEnumerable<Transform> Tree(bool all = false)
 		{
 			yield return this;
