@@ -23,6 +23,7 @@ public class GameManager : MonoBehaviour {
     GameObject heli1, heli2;
 
     public tk2dUIItem nextButton, menuButton;
+    Vector3 menuButtonPosition, menuButtonScale;
 
 
     instantiateRandomBomb toCancelInstantiationgRandomBombs;
@@ -47,6 +48,8 @@ public class GameManager : MonoBehaviour {
 
         tank1Background.SetActive(true);
         tank2Background.SetActive(true);
+        menuButtonPosition = menuButton.transform.localPosition;
+        menuButtonScale = menuButton.transform.localScale;
     }
 
     public void facebookLink()
@@ -220,12 +223,18 @@ public class GameManager : MonoBehaviour {
         completeScene.SetActive(true);
 
         // Level 24 is the last, so there is no next button and the menu button is centred and
-        // enlarged.
+        // enlarged; any other level puts them back as they were.
         if (LevelSelection.instance.selectedLevel == 24)
         {
             nextButton.gameObject.SetActive(false);
             menuButton.transform.localPosition = new Vector3(-0.23f, -3.5f, 0);
             menuButton.transform.localScale = new Vector3(1.2f, 1.2f, 0);
+        }
+        else
+        {
+            nextButton.gameObject.SetActive(true);
+            menuButton.transform.localPosition = menuButtonPosition;
+            menuButton.transform.localScale = menuButtonScale;
         }
 
     }
