@@ -171,9 +171,8 @@ void checkForLevelComplete(){
 	
 	
 	public  Vector3  GetTouchPosition(){
-		Vector3  result = Vector3.zero;
-		// Returns zero when no finger is down, so the fill is then measured from the screen
-		// origin.
+		Vector3  result = Input.mousePosition;
+		// A finger that is down wins over the mouse.
 		if(Input.touchCount > 0)
 			result = Input.GetTouch(0).position;
 		
