@@ -26,7 +26,7 @@ public static class Scene
 		var prefabs = Make("Prefabs", null, active: false);
 		var bomb = Make("bomb", prefabs);
 		Box(bomb, 0.3f, 0.3f).AddComponent<Rigidbody2D>().mass = 0.2f;
-		bomb.AddComponent<BlastBomb>();
+		bomb.AddComponent<BlastBomb>().Force = 2000;
 		var blast = bomb.AddComponent<Animator>();
 		blast.eventParameter = "isBlast";
 		blast.eventMethod = "destroyMe";

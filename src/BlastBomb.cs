@@ -30,7 +30,7 @@ public class BlastBomb : MonoBehaviour
         transform.GetComponent<Animator>().SetBool("isBlast", false);
         // Resets the tilt on every enable, so a reused bomb starts at -45 degrees about z like a
         // fresh one.
-        transform.localRotation = Quaternion.Euler(transform.localRotation.x, 0, -45);
+        transform.localRotation = Quaternion.Euler(transform.localEulerAngles.x, 0, -45);
         // Looked up on each enable rather than in Start, so each bomb holds the Shooter present
         // when it appears.
         callShooter = FindObjectOfType(typeof(Shooter)) as Shooter;
@@ -59,8 +59,8 @@ public class BlastBomb : MonoBehaviour
         // The one second delay lets the bomb settle and play out before the blast resolves.
         yield return new WaitForSeconds(1);
         SoundManager.instance.playBombBlastSound();
-        // Everything within 2 units of the bomb's centre is a candidate.
-        Collider2D[] colliders = Physics2D.OverlapCircleAll(transform.position, 2);
+        // Everything within Radius units of the bomb's centre is a candidate.
+        Collider2D[] colliders = Physics2D.OverlapCircleAll(transform.position, Radius);
         transform.GetComponent<Animator>().SetBool("isBlast", true);
 
         foreach (Collider2D _enemy in colliders)
@@ -130,9 +130,9 @@ public class BlastBomb : MonoBehaviour
                 objChild.gameObject.AddComponent<Rigidbody2D>();
             }
             Vector2 direcToParentTrans = new Vector2(objChild.position.x, objChild.position.y) - new Vector2(transform.position.x, transform.position.y);
-            // Force grows with distance from the bomb: a child 0.5 units away gets 1000, one at 1
-            // unit gets 2000.
-            objChild.GetComponent<Rigidbody2D>().AddForceAtPosition(direcToParentTrans * 2000, new Vector2(enemy.transform.position.x, enemy.transform.position.y));
+            // Force grows with distance from the bomb: with a Force of 2000, a child 0.5 units away
+            // gets 1000, one at 1 unit gets 2000.
+            objChild.GetComponent<Rigidbody2D>().AddForceAtPosition(direcToParentTrans * Force, new Vector2(enemy.transform.position.x, enemy.transform.position.y));
             //changing enemy collider to trigger
             if (objChild.GetComponent<Collider2D>())
                 objChild.GetComponent<Collider2D>().isTrigger = true;
@@ -142,7 +142,7 @@ public class BlastBomb : MonoBehaviour
         // collisions.
         enemy.GetComponent<Collider2D>().isTrigger = true;
         Vector2 direcToParent = new Vector2(enemy.transform.position.x, enemy.transform.position.y) - new Vector2(transform.position.x, transform.position.y);
-        enemy.GetComponent<Rigidbody2D>().AddForceAtPosition(direcToParent * 2000, new Vector2(enemy.transform.position.x, enemy.transform.position.y));
+        enemy.GetComponent<Rigidbody2D>().AddForceAtPosition(direcToParent * Force, new Vector2(enemy.transform.position.x, enemy.transform.position.y));
 
     }
     public void destroyMe()
