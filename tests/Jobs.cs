@@ -133,6 +133,17 @@ public class Jobs : IDisposable
 	}
 
 	[Fact]
+	public void Shoot_AMouseReleaseAimsAtTheCursor()
+	{
+		Do("click Play", "tap -4.5 2");
+		Input.Tap(-7, 4);
+		Input.touchCount = 0;
+		Engine.Frame();
+		var velocity = GameObject.Find("bomb(Clone)").rigidbody2D.velocity;
+		Assert.True(velocity.x == 0 && velocity.y > 0);
+	}
+
+	[Fact]
 	public void Shoot_AFarTapFillsThePowerBarNoMoreThanFull()
 	{
 		Do("click Play", "tap -4.5 2", "tap 30 30");
@@ -166,12 +177,17 @@ public class Jobs : IDisposable
 	}
 
 	[Fact]
-	public void Complete_TheLastLevelHasNoNext()
+	public void Complete_OnlyTheLastLevelHasNoNext()
 	{
+		var menu = GameObject.FindObjectOfType<GameManager>().menuButton.transform;
+		Vector3 position = menu.localPosition, scale = menu.localScale;
 		PlayerPrefs.SetInt("LEVEL_PLAYED", 24);
 		Do("click Play", "click LSNext", "tap 4.5 -2", "tap -3 2", "wait 3", "tap -2 6", "wait 8");
 		Assert.Equal("screens: LevelComplete", Scene.State().Split('\n')[0]);
 		Assert.False(Shown("LevelComplete/next"));
+		Do("click menu", "click LSPrev", "tap -4.5 2", "tap -2 2", "wait 5");
+		Assert.True(Shown("LevelComplete/next"));
+		Assert.True(menu.localPosition == position && menu.localScale == scale);
 	}
 
 	[Fact]
