@@ -72,10 +72,10 @@ public class BlastBomb : MonoBehaviour
             {
                 Vector2 dir = transform.position - _enemy.transform.position;
                 // Builds a bit mask from the layer index; for layer 8 this gives 1 << 8 = 256.
-                int  nameLayer = 1 << LayerMask.NameToLayer("DestroyObjects");
+                int  layerMask = 1 << LayerMask.NameToLayer("DestroyObjects");
                 // Casts from the bomb towards the target for up to 10 units; -dir points from bomb
                 // to target.
-                RaycastHit2D hit = Physics2D.Raycast(new Vector2(transform.position.x, transform.position.y), -dir,10, nameLayer);
+                RaycastHit2D hit = Physics2D.Raycast(new Vector2(transform.position.x, transform.position.y), -dir,10, layerMask);
                 if(hit){
                     // A Wall hit first means the target is shielded and takes no effect from the
                     // blast.

@@ -65,9 +65,9 @@ public class GameManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// Despite its name, this hides the background tanks during gameplay.
+    /// Hides the background tanks during gameplay.
     /// </summary>
-    public void reEnableBackgroundTanks()
+    public void hideBackgroundTanks()
     {
         tank1Background.SetActive(false);
         tank2Background.SetActive(false);

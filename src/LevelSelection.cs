@@ -117,7 +117,7 @@ public class LevelSelection : MonoBehaviour
             Destroy(GameObject.Find("bomb(Clone)"));
         }
         level = selectedLevel;
-        varOfGameManager.reEnableBackgroundTanks();
+        varOfGameManager.hideBackgroundTanks();
         GameManager.instance.gamePlayData.SetActive(true);
 
         // Levels are 1-based; level 1 uses levels[0].

@@ -24,7 +24,7 @@ public static Shooter instance;
 	bool setTutOnlyOnce = true;
 	GameObject tutorial2;
 	public GameObject GUITouch;
-	private LevelSelection levelNumber;
+	private LevelSelection levelSelection;
 
 		void  Start (){
 
