@@ -31,6 +31,6 @@ public class DestroyEnamy : MonoBehaviour
         isCalled = true;
         yield return new WaitForSeconds(1);
         // Two levels up; fails if this part has no parent or grandparent.
-        Destroy(enemy.transform.parent.transform.parent.gameObject);
+        Destroy(enemy.transform.parent.parent.gameObject);
     }
 }

@@ -87,8 +87,7 @@ public class LevelSelection : MonoBehaviour
 
     void DetectTouch()
     {
-        Vector3 v3 = Input.mousePosition;
-        Ray ray = Camera.main.ScreenPointToRay(v3);
+        Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
         // A 3D physics raycast, so level buttons need 3D colliders.
         if (Physics.Raycast(ray, out hit))
         {

@@ -27,7 +27,7 @@ public static ScoreManager instance;
 		txtBomb.text = "" + totalBombs;
 		// Requires LevelSelection.instance to be set before this component is enabled.
 		txtLevel.text = "" + LevelSelection.instance.selectedLevel;
-		txtScore.text = "" + score; ;
+		txtScore.text = "" + score;
 
 	}
 

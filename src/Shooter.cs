@@ -44,13 +44,13 @@ public static Shooter instance;
 		totalCivilians = civilians.transform.childCount;
 		// The launch origin is fixed when the level is enabled, and every shot's direction is
 		// measured from it.
-		startPosition = new Vector3(pbSprite.transform.position.x, pbSprite.transform.position.y, pbSprite.transform.position.z); 
+		startPosition = pbSprite.transform.position;
 		bomb = null;
 	
 		GUITouch = GameObject.FindWithTag("GUITouch");
 
 
-		transform.GetChild (0).transform.gameObject.SetActive(true);
+		transform.GetChild (0).gameObject.SetActive(true);
 	}
 
 	void Update (){
@@ -70,7 +70,7 @@ public static Shooter instance;
 		}
 		checkForLevelComplete ();
 
-		transform.GetChild (0).transform.gameObject.SetActive(true);
+		transform.GetChild (0).gameObject.SetActive(true);
 
 		Vector3 mousePosition = Camera.main.ScreenToWorldPoint (Input.mousePosition);
 		mousePosition.z = transform.position.z;
@@ -144,7 +144,7 @@ void checkForLevelComplete(){
 		Vector3  pos = GetTouchPosition();
 		// Maps the touch distance to a 0–1 power bar fill: a distance of 12.5 gives (12.5-9)*2/7 =
 		// 1.
-		float  distance = (Vector3.Distance(pbSprite.transform.parent.transform.parent.position, Camera.main.ScreenToWorldPoint(pos)) -9) * 2.0f;
+		float  distance = (Vector3.Distance(pbSprite.transform.parent.parent.position, Camera.main.ScreenToWorldPoint(pos)) -9) * 2.0f;
 
 
 
@@ -161,7 +161,6 @@ void checkForLevelComplete(){
 
 
 
-		Ray ray = Camera.main.ScreenPointToRay(pos);
 			if(Input.GetMouseButtonUp(0))
 			{
 				endPosition = new Vector2(Camera.main.ScreenToWorldPoint (pos).x, Camera.main.ScreenToWorldPoint (pos).y); 

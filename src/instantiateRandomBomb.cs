@@ -26,7 +26,7 @@ public class instantiateRandomBomb : MonoBehaviour {
 		bomb = (GameObject)Instantiate(bombPrefeb, bombPos, Quaternion.identity);
 
 		// Parents the bomb to TankAnimation2's parent, which must exist in the scene.
-		bomb.gameObject.transform.parent = GameObject.Find ("TankAnimation2").gameObject.transform.parent;
+		bomb.transform.parent = GameObject.Find ("TankAnimation2").transform.parent;
 
 		bomb.rigidbody2D.AddForce(direction.normalized * dist * 25);
 

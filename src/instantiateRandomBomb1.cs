@@ -28,7 +28,7 @@ public class instantiateRandomBomb1 : MonoBehaviour {
 		bomb = (GameObject)Instantiate(bombPrefeb, bombPos, Quaternion.identity);
 
 		// Requires a TankAnimation1 object in the scene, and the bomb is parented to its parent.
-		bomb.gameObject.transform.parent = GameObject.Find ("TankAnimation1").gameObject.transform.parent;
+		bomb.transform.parent = GameObject.Find ("TankAnimation1").transform.parent;
 
 		bomb.rigidbody2D.AddForce(direction.normalized * dist * 25);
 		// The tilt is set after the force is added and does not change the launch direction.
