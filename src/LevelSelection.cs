@@ -120,7 +120,7 @@ public class LevelSelection : MonoBehaviour
         GameManager.instance.gamePlayData.SetActive(true);
 
         // Levels are 1-based; level 1 uses levels[0].
-        currentLoadedLevel = (GameObject)Instantiate(levels[levelNo - 1].gameObject, new Vector3(0, 0, 0), Quaternion.identity);
+        currentLoadedLevel = (GameObject)Instantiate(levels[levelNo - 1].gameObject, Vector3.zero, Quaternion.identity);
         resetItsAnimation2.resetHeliAnimation();
         resetItsAnimation.resetHeliAnimation();
 

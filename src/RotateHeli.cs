@@ -13,7 +13,7 @@ public class RotateHeli : MonoBehaviour {
 		// Exact vector equality, so this only fires when the tween leaves the position exactly at
 		// (5, 0, 0).
 		if (gameObject.transform.localPosition == new Vector3(5f, 0f, 0f)) {
-			gameObject.transform.localRotation = Quaternion.Euler(0, 0, 0);
+			gameObject.transform.localRotation = Quaternion.identity;
 		}
 	}
 	
@@ -34,7 +34,7 @@ public class RotateHeli : MonoBehaviour {
 		
 		// Set after the tween restarts, so the first frame starts from (18, 2, 0), facing forward.
 		gameObject.transform.localPosition = new Vector3(18f, 2f, 0f);
-		gameObject.transform.localRotation = Quaternion.Euler (0, 0, 0);
+		gameObject.transform.localRotation = Quaternion.identity;
 	}
 
 }
